@@ -391,7 +391,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
         }
         catch (Exception ex)
         {
-            ErrorLog.WriteLog(@"frmSIPTransaction.aspx", "btnSubmit_Click", ex.ToString());
+            ErrorLog.WriteLog(@"frmSIPTransaction.aspx", "btnConfirm_Click", ex.ToString());
             Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
