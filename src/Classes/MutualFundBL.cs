@@ -78,7 +78,7 @@ public static class MFManager
     public static GenericResponse GetUserAMCDetails(String strUserId, String strGroupId, int iExchangeCode, String strSchemeCode, String strAMCCode, String strFolioNo, String strBuySell, String strSIPFlag, String strTransactionType, String strConString)
     {
         return new GenericResponse { ResponseDataset = GetDataSet(strConString, "SELECT * FROM Users WHERE UserId = @p0 AND GroupId = @p1 AND IsAdmin = 0;"
-            + "SELECT FolioNo FROM Holdings WHERE UserId = @p0 AND GroupId = @p1 AND AMCCode = @p2 GROUP BY FolioNo ORDER BY FolioNo = @p3 DESC", strUserId, strGroupId, strAMCCode, strFolioNo) };
+            + "SELECT FolioNo FROM Holdings WHERE UserId = @p0 AND GroupId = @p1 AND AMCCode = @p2 GROUP BY FolioNo ORDER BY FolioNo = @p3 DESC, FolioNo", strUserId, strGroupId, strAMCCode, strFolioNo) };
     }
 
     public static String GetLoginThruOdin(String strUserId, String strGroupId, String strConString)
