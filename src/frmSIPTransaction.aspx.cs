@@ -190,6 +190,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
         catch (Exception ex)
         {
             ErrorLog.WriteLog(@"frmSIPTransaction.aspx", "Page_Load", ex.ToString());
+            Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF47"), false);
         }
     }
 
@@ -312,6 +313,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
         catch (Exception ex)
         {
             ErrorLog.WriteLog(@"frmSIPTransaction.aspx", "btnSubmit_Click", ex.ToString());
+            Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
 

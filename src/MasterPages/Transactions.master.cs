@@ -73,6 +73,7 @@ public partial class MF_MasterPages_Transactions : System.Web.UI.MasterPage
         catch (Exception ex)
         {
             ErrorLog.WriteLog(@"Transactions.master", "btnGo_Click", ex.ToString());
+            SetErrorMessage(MsgManager.GetMsgCodeValue("MF47"), false);
         }
     }
 

@@ -4,7 +4,6 @@
 <asp:BoundField DataField="Frequency" HeaderText="Frequency" />
 <asp:BoundField DataField="MinAmount" HeaderText="Min. Amount" />
 <asp:BoundField DataField="MinInstallments" HeaderText="Min. Installments" />
-<asp:BoundField DataField="SIPDates" HeaderText="SIP Dates" />
 <asp:TemplateField HeaderText="Amount, Installments, Start Date"><ItemTemplate>
 <asp:TextBox ID="txtAmount" runat="server" Text='<%# Eval("Amount") %>' />
 <asp:TextBox ID="txtNoOfInstallment" runat="server" Text='<%# Eval("NoOfInstallment") %>' />
