@@ -146,7 +146,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
                                 strSchemeCode = objTransactionDetails.SchemeCode;
                                 hidSchemeCode.Value = strSchemeCode;
                                 hidAMCCode.Value = objTransactionDetails.AMCCode;
-                                strExchCode = objTransactionDetails.ExchangeCode.ToString();
+                                strExchCode = objTransactionDetails.ExchangeCode;
                                 Master.ExchangeCode = strExchCode;
 
                                 if (GenericConfigManager.IsAdminUser)
@@ -305,7 +305,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
 
                     if (Master.LoginThruOdin == "1")
                     {
-                        hidRMSFunds.Value = MFManager.GetAvailableBalance(strClientId, strGroupId, Convert.ToInt32("2"), SessionManager.GetLoggedinUser.UserInfo.OMConString).ToString();
+                        hidRMSFunds.Value = MFManager.GetAvailableBalance(strClientId, strGroupId, 2, SessionManager.GetLoggedinUser.UserInfo.OMConString).ToString();
                     }
                 }
             }
