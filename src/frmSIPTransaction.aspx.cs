@@ -125,9 +125,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
                         if (!string.IsNullOrEmpty(nvcCollection["TransactionNo"]))
                         {
 
-                            String strTransactionNo;
-
-                            strTransactionNo = nvcCollection["TransactionNo"];
+                            String strTransactionNo = nvcCollection["TransactionNo"];
 
                             if (strTransactionNo.Length > 0)
                             {
@@ -363,8 +361,7 @@ public partial class MF_frmSIPTransaction : LORVETRO.BasePage
             }
         
 
-        GenericResponse objCommonResponse = Master.SubmitTransaction(objTransactionDetails, strOEUIMode);
-        return objCommonResponse;
+        return Master.SubmitTransaction(objTransactionDetails, strOEUIMode);
     }
 
     protected void btnConfirm_Click(object sender, EventArgs e)
